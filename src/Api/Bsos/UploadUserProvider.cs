@@ -1,0 +1,28 @@
+using Daldetro.Bsos.Api.Client.Extensions;
+using Daldetro.Bsos.Contracts;
+using Daldetro.Bsos.Contracts.Requests;
+using System.Threading.Tasks;
+
+namespace Daldetro.Bsos.Api.Client.Api.Bsos
+{
+    /// <summary>
+    /// Posts users in one request and throws BsosApiResponseException on any non-success status.
+    /// </summary>
+    public class UploadUserProvider : IUploadProvider<User>
+    {
+        private readonly IBsosApi _client;
+
+        public UploadUserProvider(IBsosApi client)
+        {
+            _client = client;
+        }
+
+        public async Task Upload(UploadRequest<User> request)
+        {
+            // The using block disposes the response after the status check has read any error
+            // body.
+            using (var response = await _client.UploadUsersAsync(request).ConfigureAwait(false))
+                await response.EnsureSuccessStatusCodeAsync();
+        }
+    }
+}
