@@ -8,5 +8,6 @@ namespace Daldetro.Bsos.Api.Client
 		public string GaltelixAuthApiUri { get; set; }
 		public string GaltelixAccessApiUri { get; set; }
 		public string BsosApiUri { get; set; }
+		public bool? RequireHttps { get; set; }
 	}
 }

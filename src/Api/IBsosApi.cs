@@ -32,36 +32,42 @@ namespace Daldetro.Bsos.Api.Client.Api
         /// Unlink a device
         /// </summary>
         /// <param name="id">Id of the device</param>
+        [AllowAnyStatusCode]
         [Delete("devices")]
         Task<HttpResponseMessage> UnlinkDeviceAsync([Query] string id);
         
         /// <summary>
         /// Upload barcodes
         /// </summary>
+        [AllowAnyStatusCode]
         [Post("data/barcodes/")]
         Task<HttpResponseMessage> UploadBarcodesAsync([Body] UploadRequest<Barcode> request);
         
         /// <summary>
         /// Upload departments
         /// </summary>
+        [AllowAnyStatusCode]
         [Post("data/departments/")]
         Task<HttpResponseMessage> UploadDepartmentsAsync([Body] UploadRequest<Department> request);
 
         /// <summary>
         /// Upload users
         /// </summary>
+        [AllowAnyStatusCode]
         [Post("data/users/")]
         Task<HttpResponseMessage> UploadUsersAsync([Body] UploadRequest<User> request);
 
         /// <summary>
         /// Upload products
         /// </summary>
+        [AllowAnyStatusCode]
         [Post("data/products/")]
         Task<HttpResponseMessage> UploadProductsAsync([Body] UploadRequest<Product> request);
 
         /// <summary>
         /// Commit data transaction
         /// </summary>
+        [AllowAnyStatusCode]
         [Post("data/transactions/commit")]
         Task<HttpResponseMessage> CommitDataTransactionAsync([Query]string transactionId);
 
@@ -74,6 +80,7 @@ namespace Daldetro.Bsos.Api.Client.Api
         /// <summary>
         /// Update status of a device
         /// </summary>
+        [AllowAnyStatusCode]
         [Put("devices")]
         Task<HttpResponseMessage> UpdateDeviceAsync([Body] UpdateDeviceRequest request);
         
@@ -99,6 +106,7 @@ namespace Daldetro.Bsos.Api.Client.Api
         /// Acknowledge a replenishment transaction. Acknowledging the transaction indicates which handler is downloading the lines of the transaction. 
         /// </summary>
         /// <param name="request">Request containing transaction id and handler id</param>
+        [AllowAnyStatusCode]
         [Post("replenishments/transactions/acknowledge")]
         Task<HttpResponseMessage> AcknowledgeReplenishmentTransactionAsync([Body] ReplenishmentAcknowledgeRequest request);
     }

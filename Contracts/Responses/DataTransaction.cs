@@ -1,0 +1,7 @@
+namespace Daldetro.Bsos.Contracts.Responses
+{
+    public class DataTransaction
+    {
+        public string Id { get; set; }
+    }
+}
