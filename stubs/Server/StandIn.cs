@@ -12,6 +12,7 @@ using Galtelix.Auth.Contracts.AccessApi;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
 using Microsoft.Extensions.Configuration;
+using Microsoft.Extensions.DependencyInjection;
 using Microsoft.IdentityModel.Tokens;
 using Daldetro.Bsos.Contracts;
 
@@ -34,9 +35,10 @@ namespace StandInServer
                 ContentRootPath = AppContext.BaseDirectory
             });
             var config = builder.Configuration;
+            var state = new StandInState();
+            builder.Services.AddSingleton(state);
             var app = builder.Build();
 
-            var state = new StandInState();
             state.Clients[config["BackOfficeClient:ClientId"]] = config["BackOfficeClient:ClientSecret"];
             var replenishmentFile = Path.Combine(app.Environment.ContentRootPath, config["ReplenishmentFile"]);
             state.Replenishments = JsonSerializer.Deserialize<List<StoredReplenishment>>(
