@@ -118,9 +118,9 @@ namespace StandInServer
 
             bsos.MapGet("/replenishments", (string transactionId, string handlerId, string pageCursor, int limit) =>
             {
-                var transaction = state.Replenishments.FirstOrDefault(r => r.Id == transactionId);
-                if (transaction == null || transaction.BlockedByHandlerId == null || transaction.BlockedByHandlerId != handlerId)
-                    return Results.Text($"No replenishment transaction {transactionId} blocked by handler {handlerId}", statusCode: 400);
+                var transaction = FindBlocked(state, transactionId, handlerId);
+                if (transaction == null)
+                    return NotBlocked(transactionId, handlerId);
                 if (limit <= 0 || !int.TryParse(string.IsNullOrEmpty(pageCursor) ? "0" : pageCursor, out var offset) || offset < 0)
                     return Results.Text("Invalid page cursor or limit", statusCode: 400);
 
@@ -134,13 +134,23 @@ namespace StandInServer
 
             bsos.MapPost("/replenishments/transactions/acknowledge", (ReplenishmentAcknowledgeRequest request) =>
             {
-                var transaction = state.Replenishments.FirstOrDefault(r => r.Id == request.TransactionId);
-                if (transaction == null || transaction.BlockedByHandlerId == null || transaction.BlockedByHandlerId != request.HandlerId)
-                    return Results.Text($"No replenishment transaction {request.TransactionId} blocked by handler {request.HandlerId}", statusCode: 400);
+                var transaction = FindBlocked(state, request.TransactionId, request.HandlerId);
+                if (transaction == null)
+                    return NotBlocked(request.TransactionId, request.HandlerId);
 
                 transaction.Acknowledged = true;
                 return Results.Ok();
             });
         }
+
+        /// <summary>The replenishment transaction of that id, when it is blocked by that handler; else null.</summary>
+        private static StoredReplenishment FindBlocked(StandInState state, string transactionId, string handlerId)
+        {
+            var transaction = state.Replenishments.FirstOrDefault(r => r.Id == transactionId);
+            return transaction?.BlockedByHandlerId != null && transaction.BlockedByHandlerId == handlerId ? transaction : null;
+        }
+
+        private static IResult NotBlocked(string transactionId, string handlerId) =>
+            Results.Text($"No replenishment transaction {transactionId} blocked by handler {handlerId}", statusCode: 400);
     }
 }
