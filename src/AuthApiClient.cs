@@ -1,5 +1,6 @@
 using System;
 using System.Net.Http;
+using System.Threading;
 using System.Threading.Tasks;
 using Daldetro.Bsos.Api.Client.Credentials;
 using Daldetro.Bsos.Api.Client.Exceptions;
@@ -24,10 +25,12 @@ namespace Daldetro.Bsos.Api.Client
         private const int JwtSecurityTokenSecondsRemaining = 30;
 
         /// <summary>
-        /// Cached token shared by all calls; there is no locking, so concurrent callers may each
-        /// fetch a new token.
+        /// Cached token shared by all calls; AuthenticateAsync reads and renews it under
+        /// _renewalLock, one caller at a time, so no caller sees another's cleared token.
         /// </summary>
         private string AccessToken { get; set; }
+
+        private readonly SemaphoreSlim _renewalLock = new SemaphoreSlim(1, 1);
 
         private readonly string _baseAddress;
         private readonly HttpClient _httpClient = new HttpClient();
@@ -64,22 +67,30 @@ namespace Daldetro.Bsos.Api.Client
         /// <exception cref="BsosApiAuthorizationException">Thrown when there is a problem with the authentication</exception>
         public async Task<string> AuthenticateAsync()
         {
-            // A cached token is reused only while it is still valid for at least 30 more seconds.
-            if (AccessTokenIsValidAndNotExpiring())
+            await _renewalLock.WaitAsync().ConfigureAwait(false);
+            try
+            {
+                // A cached token is reused only while it is still valid for at least 30 more seconds.
+                if (AccessTokenIsValidAndNotExpiring())
+                    return AccessToken;
+
+                // The cached token is cleared first so that a failure below leaves no stale token
+                // behind.
+                AccessToken = null;
+
+                // Credentials are read again on every renewal, so changes to the key file take effect
+                // without restarting.
+                GetApiCredentials();
+
+                var tokenEndpoint = await GetTokenEndpointAsync().ConfigureAwait(false);
+                await GetAccessTokenAsync(tokenEndpoint).ConfigureAwait(false);
+
                 return AccessToken;
-
-            // The cached token is cleared first so that a failure below leaves no stale token
-            // behind.
-            AccessToken = null;
-
-            // Credentials are read again on every renewal, so changes to the key file take effect
-            // without restarting.
-            GetApiCredentials();
-
-            var tokenEndpoint = await GetTokenEndpointAsync().ConfigureAwait(false);
-            await GetAccessTokenAsync(tokenEndpoint).ConfigureAwait(false);
-
-            return AccessToken;
+            }
+            finally
+            {
+                _renewalLock.Release();
+            }
         }
 
         // This security token handler does not make any attempts to validate the signature of the access token
