@@ -1,3 +1,4 @@
+using System.Net;
 using Daldetro.Bsos.Contracts.Requests;
 using Daldetro.Bsos.Contracts.Responses;
 
@@ -7,12 +8,12 @@ namespace Daldetro.Bsos.Api.Client.Extensions
     {
         /// <summary>
         /// Builds a query string from property names, for example
-        /// TransactionId=7&amp;HandlerId=h1&amp;PageCursor=&amp;Limit=50; values are not
+        /// TransactionId=7&amp;HandlerId=h1&amp;PageCursor=&amp;Limit=50; values are
         /// URL-encoded.
         /// </summary>
-        public static string ToRequestUri(this ReplenishmentDownloadRequest request) => $"{nameof(request.TransactionId)}={request.TransactionId}" +
-            $"&{nameof(request.HandlerId)}={request.HandlerId}" +
-            $"&{nameof(request.PageCursor)}={request.PageCursor}" +
+        public static string ToRequestUri(this ReplenishmentDownloadRequest request) => $"{nameof(request.TransactionId)}={WebUtility.UrlEncode(request.TransactionId)}" +
+            $"&{nameof(request.HandlerId)}={WebUtility.UrlEncode(request.HandlerId)}" +
+            $"&{nameof(request.PageCursor)}={WebUtility.UrlEncode(request.PageCursor)}" +
             $"&{string.Format($"{nameof(request.Limit)}={request.Limit}")}";
 
         /// <summary>
