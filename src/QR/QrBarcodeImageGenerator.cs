@@ -14,8 +14,9 @@ namespace Daldetro.Bsos.Api.Client.QR
         {
             ValidateArguments(data);
 
-            var image =
-                GenerateQRCode(data)
+            using var qrCode = GenerateQRCode(data);
+            using var image =
+                qrCode
                     .GetGraphic(Constants.PixelsPerModule);
 
             return image.ConvertToBase64();
@@ -35,8 +36,9 @@ namespace Daldetro.Bsos.Api.Client.QR
         {
             ValidateArguments(data);
 
-            var image =
-                GenerateQRCode(data)
+            using var qrCode = GenerateQRCode(data);
+            using var image =
+                qrCode
                     .GetGraphic(Constants.PixelsPerModule, Constants.DarkColor, Constants.LightColor, logo, 15);
 
             return image.ConvertToBase64();
