@@ -18,7 +18,7 @@ namespace Daldetro.Bsos.Api.Client
     /// </summary>
     public class AccessApiClient : IAccessApiClient
     {
-        private const string DaldetroTentantId = "-1";
+        private const string DaldetroTenantId = "-1";
 
         private readonly IAccessApi _client;
 
@@ -79,7 +79,7 @@ namespace Daldetro.Bsos.Api.Client
         private async Task<ClientKeyResponse> CreateTrustedClientAsync()
         {
             // The tenant id "-1" is sent as a fixed value for every device link.
-            using var response = await _client.CreateDaldetroClient(DaldetroTentantId);
+            using var response = await _client.CreateDaldetroClient(DaldetroTenantId);
             response.ResponseMessage.EnsureSuccessStatusCode();
 
             return await response.ResponseMessage.Content.ReadAsAsync<ClientKeyResponse>();

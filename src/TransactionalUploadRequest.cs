@@ -20,9 +20,9 @@ namespace Daldetro.Bsos.Api.Client
 
         public List<T> Data { get; } = new List<T>();
 
-        private TransactionalUploadRequest(int uploadUploadPageSize)
+        private TransactionalUploadRequest(int uploadPageSize)
         {
-            UploadPageSize = uploadUploadPageSize;
+            UploadPageSize = uploadPageSize;
         }
 
         public void Add(T entity)
