@@ -28,21 +28,21 @@ namespace Daldetro.Bsos.Api.Client.Extensions
                 
             });
 
-            return (DownloadReplenishmentTransaction)new Mapper(mapperCfg).Map(transaction, typeof(ReplenishmentTransaction), typeof(DownloadReplenishmentTransaction));
+            return new Mapper(mapperCfg).Map<ReplenishmentTransaction, DownloadReplenishmentTransaction>(transaction);
         }
 
         /// <summary>
         /// Members map purely by name, so a property renamed on one side silently stays at its
         /// default.
         /// </summary>
-        public static ReplenishmentDownloadRequest ToBsosModel(this DownloadReplenishmentRequest transaction)
+        public static ReplenishmentDownloadRequest ToBsosModel(this DownloadReplenishmentRequest request)
         {
             var mapperCfg = new MapperConfiguration(config =>
             {
                 config.CreateMap<DownloadReplenishmentRequest, ReplenishmentDownloadRequest>();
             });
 
-            return (ReplenishmentDownloadRequest)new Mapper(mapperCfg).Map(transaction, typeof(DownloadReplenishmentRequest), typeof(ReplenishmentDownloadRequest));
+            return new Mapper(mapperCfg).Map<DownloadReplenishmentRequest, ReplenishmentDownloadRequest>(request);
         }
     }
 }
