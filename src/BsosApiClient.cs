@@ -140,7 +140,7 @@ namespace Daldetro.Bsos.Api.Client
             using var response = await _client.UpdateDeviceAsync(request).ConfigureAwait(false);
 
             // Failure is reported as false rather than thrown, unlike the other calls.
-            return await Task.FromResult(response.IsSuccessStatusCode);
+            return response.IsSuccessStatusCode;
         }
 
         public async Task<DownloadReplenishmentTransaction> GetReplenishmentTransactionAsync()
