@@ -14,7 +14,7 @@ namespace Daldetro.Bsos.Api.Client.Extensions
         public static string ToRequestUri(this ReplenishmentDownloadRequest request) => $"{nameof(request.TransactionId)}={WebUtility.UrlEncode(request.TransactionId)}" +
             $"&{nameof(request.HandlerId)}={WebUtility.UrlEncode(request.HandlerId)}" +
             $"&{nameof(request.PageCursor)}={WebUtility.UrlEncode(request.PageCursor)}" +
-            $"&{string.Format($"{nameof(request.Limit)}={request.Limit}")}";
+            $"&{nameof(request.Limit)}={request.Limit}";
 
         /// <summary>
         /// A null or empty NextPageCursor means the last page has been reached.
