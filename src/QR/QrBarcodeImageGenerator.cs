@@ -15,9 +15,7 @@ namespace Daldetro.Bsos.Api.Client.QR
             ValidateArguments(data);
 
             using var qrCode = GenerateQRCode(data);
-            using var image =
-                qrCode
-                    .GetGraphic(Constants.PixelsPerModule);
+            using var image = qrCode.GetGraphic(Constants.PixelsPerModule);
 
             return image.ConvertToBase64();
         }
@@ -37,9 +35,7 @@ namespace Daldetro.Bsos.Api.Client.QR
             ValidateArguments(data);
 
             using var qrCode = GenerateQRCode(data);
-            using var image =
-                qrCode
-                    .GetGraphic(Constants.PixelsPerModule, Constants.DarkColor, Constants.LightColor, logo, 15);
+            using var image = qrCode.GetGraphic(Constants.PixelsPerModule, Constants.DarkColor, Constants.LightColor, logo, 15);
 
             return image.ConvertToBase64();
         }
